@@ -108,7 +108,7 @@ namespace SIS
                     break;				
                 // Unlock the tank and deduct its price.
                 case "SGTank":
-                    int playerSGTank = DBManager.IncrementPlayerData("Tank2", 1);
+                    DBManager.IncrementPlayerData("Tank2", 1);
                     if (ShopManager.GetInstance())
                     {
                         ShopManager.UnlockItems();
@@ -117,7 +117,7 @@ namespace SIS
                     ShowMessage("New Tank Unlocked!!");
                     break;
                 case "TGTank":
-                    int playerTGTank = DBManager.IncrementPlayerData("Tank3", 1);
+                    DBManager.IncrementPlayerData("Tank3", 1);
                     if (ShopManager.GetInstance())
                     {
                         ShopManager.UnlockItems();
@@ -126,7 +126,7 @@ namespace SIS
                     ShowMessage("New Tank Unlocked!!");
                     break;
                case "LZTank":
-                    int playerLZTank = DBManager.IncrementPlayerData("Tank4", 1);
+                    DBManager.IncrementPlayerData("Tank4", 1);
                     if (ShopManager.GetInstance())
                     {
                         ShopManager.UnlockItems();
@@ -135,7 +135,7 @@ namespace SIS
                     ShowMessage("New Tank Unlocked!!");
                     break;
                 case "DBTank":
-                    int playerDBTank = DBManager.IncrementPlayerData("Tank5", 1);
+                    DBManager.IncrementPlayerData("Tank5", 1);
                     if (ShopManager.GetInstance())
                     {
                         ShopManager.UnlockItems();
