@@ -147,257 +147,257 @@ namespace SIS
                 //Machine Gun Upgrade
                 case "UtankMG1":
                     ES2.Save<int>(ES2.Load<int>("Money") - 350, "Money");
-                    UpgrgadeControl(0);
+                    UpgradeControl(0);
                     break;
 
                 case "UtankMG2":
                     ES2.Save<int>(ES2.Load<int>("Money") - 755, "Money");
-                    UpgrgadeControl(0);
+                    UpgradeControl(0);
                     break;
 
                 case "UtankMG3":
                     ES2.Save<int>(ES2.Load<int>("Money") - 1215, "Money");
-                    UpgrgadeControl(0);
+                    UpgradeControl(0);
                     break;
 
                 case "UtankMG4":
                     ES2.Save<int>(ES2.Load<int>("Money") - 1730, "Money");
-                    UpgrgadeControl(0);
+                    UpgradeControl(0);
                     break;
 
                 case "UtankMG5":
                     ES2.Save<int>(ES2.Load<int>("Money") - 2300, "Money");
-                    UpgrgadeControl(0);
+                    UpgradeControl(0);
                     break;
 
                 case "UtankMG6":
                     ES2.Save<int>(ES2.Load<int>("Money") - 2925, "Money");
-                    UpgrgadeControl(0);
+                    UpgradeControl(0);
                     break;
 
                 case "UtankMG7":
                     ES2.Save<int>(ES2.Load<int>("Money") - 3650, "Money");
-                    UpgrgadeControl(0);
+                    UpgradeControl(0);
                     break;
 
                 case "UtankMG8":
                     ES2.Save<int>(ES2.Load<int>("Money") - 4340, "Money");
-                    UpgrgadeControl(0);
+                    UpgradeControl(0);
                     break;
 
                 case "UtankMG9":
                     ES2.Save<int>(ES2.Load<int>("Money") - 5130, "Money");
-                    UpgrgadeControl(0);
+                    UpgradeControl(0);
                     break;
 
                 case "UtankMG10":
                     ES2.Save<int>(ES2.Load<int>("Money") - 5975, "Money");
-                    UpgrgadeControl(0);
+                    UpgradeControl(0);
                     break;
 
                 //Smart Gun Upgrade   
                 case "UtankSG1":
                     ES2.Save<int>(ES2.Load<int>("Money") - 550, "Money");
-                    UpgrgadeControl(1);
+                    UpgradeControl(1);
                     break;
 
                 case "UtankSG2":
                     ES2.Save<int>(ES2.Load<int>("Money") - 1155, "Money");
-                    UpgrgadeControl(1);
+                    UpgradeControl(1);
                     break;
 
                 case "UtankSG3":
                     ES2.Save<int>(ES2.Load<int>("Money") - 1815, "Money");
-                    UpgrgadeControl(1);
+                    UpgradeControl(1);
                     break;
 
                 case "UtankSG4":
                     ES2.Save<int>(ES2.Load<int>("Money") - 2530, "Money");
-                    UpgrgadeControl(1);
+                    UpgradeControl(1);
                     break;
 
                 case "UtankSG5":
                     ES2.Save<int>(ES2.Load<int>("Money") - 3300, "Money");
-                    UpgrgadeControl(1);
+                    UpgradeControl(1);
                     break;
 
                 case "UtankSG6":
                     ES2.Save<int>(ES2.Load<int>("Money") - 4125, "Money");
-                    UpgrgadeControl(1);
+                    UpgradeControl(1);
                     break;
 
                 case "UtankSG7":
                     ES2.Save<int>(ES2.Load<int>("Money") - 5005, "Money");
-                    UpgrgadeControl(1);
+                    UpgradeControl(1);
                     break;
 
                 case "UtankSG8":
                     ES2.Save<int>(ES2.Load<int>("Money") - 5940, "Money");
-                    UpgrgadeControl(1);
+                    UpgradeControl(1);
                     break;
 
                 case "UtankSG9":
                     ES2.Save<int>(ES2.Load<int>("Money") - 6930, "Money");
-                    UpgrgadeControl(1);
+                    UpgradeControl(1);
                     break;
 
                 case "UtankSG10":
                     ES2.Save<int>(ES2.Load<int>("Money") - 7975, "Money");
-                    UpgrgadeControl(1);
+                    UpgradeControl(1);
                     break;
 
                 //Tesla Gun Upgrade   
                 case "UtankTG1":
                     ES2.Save<int>(ES2.Load<int>("Money") - 870, "Money");
-                    UpgrgadeControl(2);
+                    UpgradeControl(2);
                     break;
 
                 case "UtankTG2":
                     ES2.Save<int>(ES2.Load<int>("Money") - 1795, "Money");
-                    UpgrgadeControl(2);
+                    UpgradeControl(2);
                     break;
 
                 case "UtankTG3":
                     ES2.Save<int>(ES2.Load<int>("Money") - 2775, "Money");
-                    UpgrgadeControl(2);
+                    UpgradeControl(2);
                     break;
 
                 case "UtankTG4":
                     ES2.Save<int>(ES2.Load<int>("Money") - 3810, "Money");
-                    UpgrgadeControl(2);
+                    UpgradeControl(2);
                     break;
 
                 case "UtankTG5":
                     ES2.Save<int>(ES2.Load<int>("Money") - 4900, "Money");
-                    UpgrgadeControl(2);
+                    UpgradeControl(2);
                     break;
 
                 case "UtankTG6":
                     ES2.Save<int>(ES2.Load<int>("Money") - 6045, "Money");
-                    UpgrgadeControl(2);
+                    UpgradeControl(2);
                     break;
 
                 case "UtankTG7":
                     ES2.Save<int>(ES2.Load<int>("Money") - 7245, "Money");
-                    UpgrgadeControl(2);
+                    UpgradeControl(2);
                     break;
 
                 case "UtankTG8":
                     ES2.Save<int>(ES2.Load<int>("Money") - 8500, "Money");
-                    UpgrgadeControl(2);
+                    UpgradeControl(2);
                     break;
 
                 case "UtankTG9":
                     ES2.Save<int>(ES2.Load<int>("Money") - 9810, "Money");
-                    UpgrgadeControl(2);
+                    UpgradeControl(2);
                     break;
 
                 case "UtankTG10":
                     ES2.Save<int>(ES2.Load<int>("Money") - 11175, "Money");
-                    UpgrgadeControl(2);
+                    UpgradeControl(2);
                     break;
 
                 //Laser Gun Upgrade   
                 case "UtankLZ1":
                     ES2.Save<int>(ES2.Load<int>("Money") - 1050, "Money");
-                    UpgrgadeControl(3);
+                    UpgradeControl(3);
                     break;
 
                 case "UtankLZ2":
                     ES2.Save<int>(ES2.Load<int>("Money") - 2155, "Money");
-                    UpgrgadeControl(3);
+                    UpgradeControl(3);
                     break;
 
                 case "UtankLZ3":
                     ES2.Save<int>(ES2.Load<int>("Money") - 3315, "Money");
-                    UpgrgadeControl(3);
+                    UpgradeControl(3);
                     break;
 
                 case "UtankLZ4":
                     ES2.Save<int>(ES2.Load<int>("Money") - 4530, "Money");
-                    UpgrgadeControl(3);
+                    UpgradeControl(3);
                     break;
 
                 case "UtankLZ5":
                     ES2.Save<int>(ES2.Load<int>("Money") - 5800, "Money");
-                    UpgrgadeControl(3);
+                    UpgradeControl(3);
                     break;
 
                 case "UtankLZ6":
                     ES2.Save<int>(ES2.Load<int>("Money") - 7125, "Money");
-                    UpgrgadeControl(3);
+                    UpgradeControl(3);
                     break;
 
                 case "UtankLZ7":
                     ES2.Save<int>(ES2.Load<int>("Money") - 8505, "Money");
-                    UpgrgadeControl(3);
+                    UpgradeControl(3);
                     break;
 
                 case "UtankLZ8":
                     ES2.Save<int>(ES2.Load<int>("Money") - 9940, "Money");
-                    UpgrgadeControl(3);
+                    UpgradeControl(3);
                     break;
 
                 case "UtankLZ9":
                     ES2.Save<int>(ES2.Load<int>("Money") - 11430, "Money");
-                    UpgrgadeControl(3);
+                    UpgradeControl(3);
                     break;
 
                 case "UtankLZ10":
                     ES2.Save<int>(ES2.Load<int>("Money") - 12975, "Money");
-                    UpgrgadeControl(3);
+                    UpgradeControl(3);
                     break;
 
                 //Double Gun Upgrade   
 
                 case "UtankDB1":
                     ES2.Save<int>(ES2.Load<int>("Money") - 1340, "Money");
-                    UpgrgadeControl(4);
+                    UpgradeControl(4);
                     break;
 
                 case "UtankDB2":
                     ES2.Save<int>(ES2.Load<int>("Money") - 2735, "Money");
-                    UpgrgadeControl(4);
+                    UpgradeControl(4);
                     break;
 
                 case "UtankDB3":
                     ES2.Save<int>(ES2.Load<int>("Money") - 4185, "Money");
-                    UpgrgadeControl(4);
+                    UpgradeControl(4);
                     break;
 
                 case "UtankDB4":
                     ES2.Save<int>(ES2.Load<int>("Money") - 5690, "Money");
-                    UpgrgadeControl(4);
+                    UpgradeControl(4);
                     break;
 
                 case "UtankDB5":
                     ES2.Save<int>(ES2.Load<int>("Money") - 7250, "Money");
-                    UpgrgadeControl(4);
+                    UpgradeControl(4);
                     break;
 
                 case "UtankDB6":
                     ES2.Save<int>(ES2.Load<int>("Money") - 8865, "Money");
-                    UpgrgadeControl(4);
+                    UpgradeControl(4);
                     break;
 
                 case "UtankDB7":
                     ES2.Save<int>(ES2.Load<int>("Money") - 10535, "Money");
-                    UpgrgadeControl(4);
+                    UpgradeControl(4);
                     break;
 
                 case "UtankDB8":
                     ES2.Save<int>(ES2.Load<int>("Money") - 12260, "Money");
-                    UpgrgadeControl(4);
+                    UpgradeControl(4);
                     break;
 
                 case "UtankDB9":
                     ES2.Save<int>(ES2.Load<int>("Money") - 14040, "Money");
-                    UpgrgadeControl(4);
+                    UpgradeControl(4);
                     break;
 
                 case "UtankDB10":
                     ES2.Save<int>(ES2.Load<int>("Money") - 15875, "Money");
-                    UpgrgadeControl(4);
+                    UpgradeControl(4);
                     break;
 
 
@@ -405,7 +405,7 @@ namespace SIS
 
         }
 
-        public void UpgrgadeControl(int TankID)
+        public void UpgradeControl(int TankID)
         {
             switch (TankID)
             {
