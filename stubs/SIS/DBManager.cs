@@ -24,10 +24,9 @@ namespace SIS
             return playerData.GetValueOrDefault(key);
         }
 
-        // Returns the new value.
-        public static int IncrementPlayerData(string key, int amount)
+        public static void IncrementPlayerData(string key, int amount)
         {
-            return playerData[key] = GetPlayerData(key) + amount;
+            playerData[key] = GetPlayerData(key) + amount;
         }
     }
 }
